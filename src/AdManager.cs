@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
+
+public class AdManager : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+       Advertisement.Initialize("YOUR_GAME_ID", true);
+    }
+
+    /// <summary>
+    /// Shows the rewarded placement only when one is ready. Otherwise it just logs, and no games
+    /// are granted.
+    /// </summary>
+    public void ShowAd()
+    {
+        if (Advertisement.IsReady())
+        {
+            ShowOptions options = new ShowOptions { resultCallback = HandleAdResults };
+            Advertisement.Show("rewardedVideo", options);
+
+            // Method to check which level user is playing when ad shows
+            string curLevel = SceneManager.GetActiveScene().name;
+            RewardGames();
+        }
+        else
+        {
+            Debug.Log("ad not ready");
+        } 
+           
+    }
+  
+    void HandleAdResults(ShowResult results)
+    {
+        switch (results)
+        {
+            case ShowResult.Finished:
+                 {
+                     Debug.Log("Player Gains Games");
+                     break;
+                 }       
+            case ShowResult.Skipped:
+                {
+                    Debug.Log("Player did not fully watch");
+                    break;
+                }      
+            case ShowResult.Failed:
+                {
+                    Debug.Log("No Internet?");
+                    break;
+                }          
+        }
+    }
+
+    /// <summary>
+    /// Adds five games and saves them under "gamesBeforeAd", the key GameController reads on start.
+    /// For example, a counter at 0 becomes 5.
+    /// </summary>
+    public void RewardGames()
+    {
+        GameController.gamesAvail += 5;
+        SPrefs.SetInt("gamesBeforeAd", GameController.gamesAvail);
+    }
+}

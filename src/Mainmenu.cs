@@ -144,6 +144,7 @@ public class Mainmenu : MonoBehaviour {
         highscoreHolder.SetActive(false);
         selectHolder.SetActive(false);
         creditsHolder.SetActive(false);
+        stashHolder.SetActive(false);
         startUsernameHolder.SetActive(false);
     }
 
@@ -215,6 +216,7 @@ public class Mainmenu : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
 
         mainHolder.SetActive(false);
+        stashHolder.SetActive(true);
         fragmentBuyHolder.SetActive(false);
 
         // Clicking the stored skin's button runs its own handler, so the stash opens with the

@@ -87,7 +87,7 @@ public class Host {
         Frames(1);
         Input.mousePosition = new Vector3(points[2], points[3]);
         Input.buttonUp = true;
-        Frames(1);
+        Frames(2);
     }
 
     /// <summary>The ball meets the object: a trigger tells both, a solid collider tells the ball.</summary>

@@ -97,6 +97,7 @@ public class LevelTests : GameTest {
         Assert.False(GameObject.Find("House").GetComponent<BoxCollider2D>().enabled);
         Play("wait 6.2");
         Assert.True(GameObject.Find("House").GetComponent<BoxCollider2D>().enabled);
+        Assert.True(GameObject.Find("House").GetComponent<MeshRenderer>().enabled);
         Assert.True(Shown("HouseRespawnEffect(Clone)"));
     }
 

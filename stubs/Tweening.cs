@@ -1,4 +1,5 @@
-// Stand-in for the DG.Tweening asset: src/ only names the namespace, so it holds no member.
+// Stand-in for the DG.Tweening asset: src/ only names the namespace. Another assembly sees a
+// namespace only through a type in it, so it holds one empty internal class.
 namespace DG.Tweening {
     internal static class DOTween { }
 }

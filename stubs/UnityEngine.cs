@@ -153,12 +153,13 @@ namespace UnityEngine {
 
         /// <summary>Swaps in the named scene now, built by the builder registered for it.</summary>
         public static void Load(string scene) {
+            Action build = scenes[scene];
             foreach (GameObject o in objects) o.destroyed = true;
             objects = new List<GameObject>();
             timers.Clear();
             routines.Clear();
             SceneManager.active = new Scene { name = scene };
-            scenes[scene]();
+            build();
         }
 
         public static void Frame(float unscaledDeltaTime) {

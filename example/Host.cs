@@ -53,7 +53,7 @@ public class Host {
         }
     }
 
-    public static void Frames(int count) {
+    static void Frames(int count) {
         for (int i = 0; i < count; i++) Engine.Frame(FrameTime);
     }
 

@@ -170,8 +170,8 @@ namespace UnityEngine {
             foreach (MonoBehaviour script in Scripts().Where(s => !s.started)) { script.started = true; script.Call("Start", null); }
             foreach (MonoBehaviour script in Scripts()) script.Call("Update", null);
             foreach (Timer timer in timers.ToList().Where(t => t.due <= Time.time)) {
-                if (timer.period < 0) timers.Remove(timer); else timer.due += timer.period;
-                if (timer.owner.gameObject.destroyed) timers.Remove(timer); else timer.owner.Call(timer.method, null);
+                if (timer.period < 0 || timer.owner.gameObject.destroyed) timers.Remove(timer); else timer.due += timer.period;
+                timer.owner.Call(timer.method, null);
             }
             foreach (Routine routine in routines.ToList().Where(r => r.resumeAt <= Time.time && r.frame != frameCount)) {
                 if (routine.owner.gameObject.destroyed) routines.Remove(routine); else Step(routine);
@@ -187,7 +187,7 @@ namespace UnityEngine {
         }
 
         private static List<MonoBehaviour> Scripts() =>
-            Object.FindObjectsOfType<MonoBehaviour>().Where(s => s.enabled && !s.gameObject.destroyed).ToList();
+            Object.FindObjectsOfType<MonoBehaviour>().Where(s => s.enabled).ToList();
 
         /// <summary>A WaitForSeconds resumes after that much scaled time; anything else next frame.</summary>
         internal static void Step(Routine routine) {

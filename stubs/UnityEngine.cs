@@ -24,6 +24,7 @@ namespace UnityEngine {
         /// <summary>Removes the object and its children; their timers and coroutines end.</summary>
         public static void Destroy(GameObject obj) {
             obj.destroyed = true;
+            obj.transform.parent = null;
             Engine.objects.Remove(obj);
             foreach (Transform child in obj.transform.children.ToList()) Destroy(child.gameObject);
         }
@@ -84,7 +85,7 @@ namespace UnityEngine {
                 twin.gameObject = copy;
                 copy.components.Add(twin);
             }
-            foreach (Transform child in transform.children.ToList()) child.gameObject.Clone(copy.transform);
+            foreach (Transform child in transform.children) child.gameObject.Clone(copy.transform);
             return copy;
         }
     }

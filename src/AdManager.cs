@@ -23,7 +23,6 @@ public class AdManager : MonoBehaviour
 
             // Method to check which level user is playing when ad shows
             string curLevel = SceneManager.GetActiveScene().name;
-            RewardGames();
         }
         else
         {
@@ -39,6 +38,7 @@ public class AdManager : MonoBehaviour
             case ShowResult.Finished:
                  {
                      Debug.Log("Player Gains Games");
+                     RewardGames();
                      break;
                  }       
             case ShowResult.Skipped:

@@ -433,8 +433,11 @@ public class BallScript : MonoBehaviour
     private void BallLauncher()
     {
         // Each component is an integer from -10 to 9. Update rescales the speed to constantSpeed,
-        // so only the direction matters.
-        myBody.velocity = new Vector2(Random.Range(-10,10), Random.Range(-10, 10)) ;
+        // so only the direction matters, and a zero pair, which has none, is rolled again.
+        do
+        {
+            myBody.velocity = new Vector2(Random.Range(-10,10), Random.Range(-10, 10)) ;
+        } while (myBody.velocity == Vector2.zero);
     }
 
     private void OnTriggerEnter2D(Collider2D trigger)

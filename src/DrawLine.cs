@@ -56,6 +56,13 @@ public class DrawLine : MonoBehaviour
                     //Better for multiple platforms than input.touch
                     Vector3 lineEndPoint = GetMouseCameraPoint();
 
+                    //A tap without a drag has no length or angle, so it draws nothing
+                    if (lineEndPoint == lineStartPoint.Value)
+                    {
+                        lineStartPoint = null;
+                        return;
+                    }
+
                     //Start the draw line logic
                     GameObject newLine = new GameObject("newLine");
                     LineRenderer newLineComp = newLine.AddComponent<LineRenderer>();

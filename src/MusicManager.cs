@@ -17,13 +17,13 @@ public class MusicManager : MonoBehaviour {
 
         //Save file creation
         if (!PlayerPrefs.HasKey("MusicVolume")) {
-            PlayerPrefs.SetFloat("MusicVolume", 0.75f);
+            PlayerPrefs.SetFloat("MusicVolume", -15f);
             musicSlider.value = -15f;
-            PlayerPrefs.SetFloat("SfxVolume", 0.75f);
+            PlayerPrefs.SetFloat("SfxVolume", -15f);
             sfxSlider.value = -15f;
         }
-        // This runs after the first-run block, so the stored value replaces the -15 set above,
-        // which means 0.75 is what gets applied.
+        // This runs after the first-run block, so the stored value, -15 on a first run, is what
+        // gets applied.
         musicSlider.value = PlayerPrefs.GetFloat("MusicVolume", 0);
         sfxSlider.value = PlayerPrefs.GetFloat("SfxVolume", 0);
     }

@@ -27,8 +27,8 @@ public class SkinFragments : MonoBehaviour {
         Invoke("RemoveMe", 10);
         Invoke("StartBlinking", 8);
 
-        // Counts are read once when the pickup appears. A pickup collected later writes its own
-        // earlier copy back, so it can undo a purchase or another pickup made in between.
+        // Counts are read when the pickup appears and again when it is collected, so a purchase or
+        // another pickup made in between is kept.
         steamrollerSkin = SPrefs.GetInt("SteamrollerSkin");
         hurricaneSkin = SPrefs.GetInt("HurricaneSkin");
         ufoSkin = SPrefs.GetInt("UfoSkin");
@@ -65,7 +65,7 @@ public class SkinFragments : MonoBehaviour {
             Instantiate(colEffect, transform.position, Quaternion.identity);
             // The count is not capped at 10, so skin progress can go past the 10 of 10 the menu
             // checks for.
-            steamrollerSkin += 1;
+            steamrollerSkin = SPrefs.GetInt("SteamrollerSkin") + 1;
             SPrefs.SetInt("SteamrollerSkin", steamrollerSkin);
 
             RemoveMe();
@@ -76,7 +76,7 @@ public class SkinFragments : MonoBehaviour {
             MasterAudio.PlaySoundAndForget("PickUp");
 
             Instantiate(colEffect, transform.position, Quaternion.identity);
-            hurricaneSkin += 1;
+            hurricaneSkin = SPrefs.GetInt("HurricaneSkin") + 1;
             SPrefs.SetInt("HurricaneSkin", hurricaneSkin);
 
             RemoveMe();
@@ -87,7 +87,7 @@ public class SkinFragments : MonoBehaviour {
             MasterAudio.PlaySoundAndForget("PickUp");
 
             Instantiate(colEffect, transform.position, Quaternion.identity);
-            ufoSkin += 1;
+            ufoSkin = SPrefs.GetInt("UfoSkin") + 1;
             SPrefs.SetInt("UfoSkin", ufoSkin);
 
             RemoveMe();
@@ -99,7 +99,7 @@ public class SkinFragments : MonoBehaviour {
 
             Instantiate(colEffect, transform.position, Quaternion.identity);
             // Each fragment pickup is worth 2, so the 50-fragment step costs 25 pickups.
-            extraFragments += 2;
+            extraFragments = SPrefs.GetInt("ExtraFragments") + 2;
             SPrefs.SetInt("ExtraFragments", extraFragments);
 
             RemoveMe();

@@ -1,5 +1,6 @@
 // Plain stand-in for UnityEngine.Advertisements, an ad service that is not rebuilt: ready once
-// initialized, it says which placement it shows and reports a finished view.
+// initialized, it says which placement it shows and reports a finished view unless a test sets
+// another result.
 using System;
 
 namespace UnityEngine.Advertisements {
@@ -11,6 +12,7 @@ namespace UnityEngine.Advertisements {
 
     public static class Advertisement {
         private static bool initialized;
+        public static ShowResult result = ShowResult.Finished;
 
         public static void Initialize(string gameId, bool testMode) => initialized = true;
 
@@ -18,7 +20,7 @@ namespace UnityEngine.Advertisements {
 
         public static void Show(string placementId, ShowOptions showOptions) {
             Console.WriteLine("ad: " + placementId);
-            showOptions.resultCallback?.Invoke(ShowResult.Finished);
+            showOptions.resultCallback?.Invoke(result);
         }
     }
 }

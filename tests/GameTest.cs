@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
         GameController.paused = false;
+        UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
         UnityEngine.Random.InitState(1);
         Console.SetOut(output);
         host = new Host();

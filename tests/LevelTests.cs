@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class LevelTests : GameTest {
@@ -9,6 +10,7 @@ public class LevelTests : GameTest {
 
     [Fact]
     public void TappingTheBallLaunchesItAndAFirstPlayShowsTheTutorialInSlowTime() {
+        UnityEngine.Random.InitState(57); // the first roll is (0, 0)
         Play("load LevelNormal", "click Ball");
         Assert.Equal(5f, Velocity.magnitude, 3);
         Assert.True(Shown("tutorialHolder"));
@@ -55,13 +57,15 @@ public class LevelTests : GameTest {
     }
 
     [Fact]
-    public void NoLineIsDrawnBeforeTheStartAtZeroLinesOrWhilePaused() {
+    public void NoLineIsDrawnBeforeTheStartAtZeroLinesWhilePausedOrForATap() {
         PlayerPrefs.SetInt("tutorialDone", 1);
         Play("load LevelEasy", "draw 340 760 740 1060");
         Assert.Null(Line);
         Play("click Ball", "wait 0.2", "press Pause", "draw 340 760 740 1060");
         Assert.Null(Line);
-        Play("press Pause");
+        Play("press Pause", "draw 500 500 500 500");
+        Assert.Null(Line);
+        Assert.Equal(3, BallScript.drawableLines);
         BallScript.drawableLines = 0;
         Play("draw 340 760 740 1060");
         Assert.Null(Line);
@@ -125,14 +129,17 @@ public class LevelTests : GameTest {
     }
 
     [Fact]
-    public void ASkinPickupCountsOne() {
+    public void ASkinPickupCountsOneOnTopOfAnotherOutAtTheSameTime() {
         UnityEngine.Random.InitState(7);
         StartRound("LevelEasy");
         Play("wait 3.1");
         GameObject pickup = Object.FindObjectOfType<SkinFragments>().gameObject;
         Assert.Equal("SteamrollerPickup(Clone)", pickup.name);
-        Play("hit SteamrollerPickup(Clone)");
+        Object.Instantiate(pickup, pickup.transform.position, Quaternion.identity);
+        Play("wait 0.1", "hit SteamrollerPickup(Clone)");
         Assert.Equal((1, "1 /10"), (SPrefs.GetInt("SteamrollerSkin"), TextOf("gatherText")));
+        Play("hit SteamrollerPickup(Clone)(Clone)");
+        Assert.Equal(2, SPrefs.GetInt("SteamrollerSkin"));
     }
 
     [Fact]
@@ -176,8 +183,12 @@ public class LevelTests : GameTest {
     }
 
     [Fact]
-    public void ShowAdAddsFiveGamesAndSavesThem() {
+    public void AWatchedAdAddsFiveGamesAndSavesThemAndASkippedOneNone() {
+        Advertisement.result = ShowResult.Skipped;
         Play("load LevelEasy", "press ShowAd");
+        Assert.Equal(5, SPrefs.GetInt("gamesBeforeAd"));
+        Advertisement.result = ShowResult.Finished;
+        Play("press ShowAd");
         Assert.Equal(10, SPrefs.GetInt("gamesBeforeAd"));
     }
 

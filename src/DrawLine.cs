@@ -18,7 +18,6 @@ public class DrawLine : MonoBehaviour
     /// ignored.
     /// </summary>
     Vector3? lineStartPoint;
-    Vector3? lineEndPoint;
     GameObject newlyDrawnLine;
 
     //To get Line Count on screen
@@ -84,7 +83,7 @@ public class DrawLine : MonoBehaviour
                     c.transform.parent = newLineComp.transform;
 
                     //Determine collider size according to distance between the two points where player touched
-                    float distance = (Vector3.Distance(lineStartPoint.Value, lineEndPoint));
+                    float distance = Vector3.Distance(lineStartPoint.Value, lineEndPoint);
                     // The box is as long as the drawn line and 0.1 thick. For example, (0,0) to
                     // (3,4) gives 5 by 0.1.
                     c.size = new Vector3(distance, 0.1f, 1);
@@ -96,7 +95,7 @@ public class DrawLine : MonoBehaviour
                     //Calculate angle
                     float yAngle = Mathf.Abs(lineStartPoint.Value.y - lineEndPoint.y) / Mathf.Abs(lineStartPoint.Value.x - lineEndPoint.x);
 
-                    /// This is because arctan generates positive values around 0 - 90
+                    // This is because arctan generates positive values around 0 - 90
                     if ((lineStartPoint.Value.y < lineEndPoint.y && lineStartPoint.Value.x > lineEndPoint.x) ||
                         (lineEndPoint.y < lineStartPoint.Value.y && lineEndPoint.x > lineStartPoint.Value.x))
                     {
@@ -109,8 +108,7 @@ public class DrawLine : MonoBehaviour
 
                     //Arctan function in Unity - Pull angle effect
                     float angleInRadians = Mathf.Atan(yAngle);
-                    // Radians to degrees, equal to multiplying by Mathf.Rad2Deg.
-                    float angleInDegrees = (180 / Mathf.PI) * angleInRadians;
+                    float angleInDegrees = angleInRadians * Mathf.Rad2Deg;
 
                     //Rotate collider accordingly
                     c.transform.Rotate(0, 0, angleInDegrees);

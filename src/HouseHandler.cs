@@ -11,7 +11,7 @@ public class HouseHandler : MonoBehaviour
     
     [SerializeField] GameObject respawnEffect;
     BoxCollider2D myCollider;
-    MeshRenderer myTexture;
+    MeshRenderer myRenderer;
 
     [SerializeField] bool isHouse;
     [SerializeField] bool isTree;
@@ -24,7 +24,7 @@ public class HouseHandler : MonoBehaviour
     void Start()
     {
         myCollider = GetComponent<BoxCollider2D>();
-        myTexture = GetComponent<MeshRenderer>();
+        myRenderer = GetComponent<MeshRenderer>();
        
     }
 
@@ -41,7 +41,7 @@ public class HouseHandler : MonoBehaviour
         // The collider and renderer are disabled rather than the object destroyed, so the same
         // object can come back.
         myCollider.enabled = false;
-        myTexture.enabled = false;
+        myRenderer.enabled = false;
 
         if (isHouse)
         {
@@ -52,7 +52,7 @@ public class HouseHandler : MonoBehaviour
         Instantiate(rubble, new Vector3(this.transform.position.x, this.transform.position.y, -3f) , Quaternion.identity);
 
 
-        Invoke("HouseRespawn", (float)randomTime);
+        Invoke("HouseRespawn", randomTime);
         
     }
 
@@ -60,7 +60,7 @@ public class HouseHandler : MonoBehaviour
     private void HouseRespawn()
     {
         myCollider.enabled = true;
-        myTexture.enabled = true;
+        myRenderer.enabled = true;
 
         if(isHouse)
         {

@@ -93,11 +93,11 @@ public class GameController : MonoBehaviour
     }
 
     //Focused are the game panel
-    void OnApplicationFocus(bool pauseStatus)
+    void OnApplicationFocus(bool hasFocus)
     {
         // Called with false when the app loses focus. The pause panel is shown only during a
         // running round.
-        if(pauseStatus == false)
+        if(hasFocus == false)
         {
             if(BallScript.hasStarted == true)
             {

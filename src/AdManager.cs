@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
 
 public class AdManager : MonoBehaviour
 {
@@ -20,9 +19,6 @@ public class AdManager : MonoBehaviour
         {
             ShowOptions options = new ShowOptions { resultCallback = HandleAdResults };
             Advertisement.Show("rewardedVideo", options);
-
-            // Method to check which level user is playing when ad shows
-            string curLevel = SceneManager.GetActiveScene().name;
         }
         else
         {

@@ -14,8 +14,7 @@ public class LevelManager : MonoBehaviour {
 
     private void Start() {
 
-        Scene currentScene = SceneManager.GetActiveScene();
-        sceneName = currentScene.name;
+        sceneName = SceneManager.GetActiveScene().name;
     }
 
     public void Haupt() {

@@ -26,13 +26,6 @@ public class SkinFragments : MonoBehaviour {
 
         Invoke("RemoveMe", 10);
         Invoke("StartBlinking", 8);
-
-        // Counts are read when the pickup appears and again when it is collected, so a purchase or
-        // another pickup made in between is kept.
-        steamrollerSkin = SPrefs.GetInt("SteamrollerSkin");
-        hurricaneSkin = SPrefs.GetInt("HurricaneSkin");
-        ufoSkin = SPrefs.GetInt("UfoSkin");
-        extraFragments = SPrefs.GetInt("ExtraFragments");
     }
 
     public void RemoveMe() {
@@ -58,6 +51,7 @@ public class SkinFragments : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D collision) {
 
         // The checks are independent, so a pickup with several flags set pays out each of them.
+        // Each adds to the stored count, so a purchase or another pickup since the spawn is kept.
         if (isSteamroller) {
 
             MasterAudio.PlaySoundAndForget("PickUp");
